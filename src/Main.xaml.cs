@@ -45,6 +45,9 @@ namespace WindowsPriderix
             // Set tool tray icon
             this.TaskbarIcon.Icon = new System.Drawing.Icon(this.helper.GetApplicationIconStream(), new System.Drawing.Size(16, 16));
 
+            // The browser replaces the Grid that holds the icon before it loads, so it is created now
+            this.TaskbarIcon.ForceCreate(false);
+
             // Update titles
             priderixController.TitleChanged += (sender, e) =>
             {

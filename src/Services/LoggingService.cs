@@ -2,6 +2,9 @@ using System;
 using log4net;
 using WindowsPriderix.Services.Contracts;
 
+// log4net reads its configuration from App.config when the first logger is asked for.
+[assembly: log4net.Config.XmlConfigurator(Watch = true)]
+
 namespace WindowsPriderix.Services
 {
     /// <summary>
