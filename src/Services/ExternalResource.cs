@@ -10,6 +10,7 @@ namespace WindowsPriderix.Services
         {
             return requestUri.IsAbsoluteUri &&
                    !requestUri.Host.Equals("priderix.com", StringComparison.InvariantCultureIgnoreCase) &&
+                   !requestUri.Host.EndsWith(".priderix.com", StringComparison.InvariantCultureIgnoreCase) &&
                    (requestUri.Scheme == Uri.UriSchemeHttp || requestUri.Scheme == Uri.UriSchemeHttps || requestUri.Scheme == Uri.UriSchemeMailto);
         }
 
