@@ -59,7 +59,7 @@ namespace WindowsPriderix.Tests
 
             public IDictionary<string, string> GetHeaders()
             {
-                return new Dictionary<string, string> { { "Cookie", "session=1" } };
+                return new Dictionary<string, string>();
             }
         }
     }
