@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using WindowsPriderix.Services;
 using WindowsPriderix.Services.Contracts;
