@@ -58,9 +58,11 @@ namespace WindowsPriderix.Services
 
             try
             {
-                // Retries until CEF.Initialize returns true, logging each attempt. Any exception
-                // from CEF is rethrown wrapped in InitializeBrowserException.
-                do { _loggingService.LogInfo("CEF initializing"); } while (!CEF.Initialize(settings));
+                // A false from CEF.Initialize, like any exception from CEF, is rethrown wrapped in
+                // InitializeBrowserException.
+                _loggingService.LogInfo("CEF initializing");
+                if (!CEF.Initialize(settings))
+                    throw new Exception("CEF.Initialize returned false");
                 _loggingService.LogInfo("CEF initialized");
             }
             catch (Exception exception)
