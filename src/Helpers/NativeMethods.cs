@@ -6,16 +6,16 @@ namespace WindowsPriderix.Helpers
 
     internal class NativeMethods
     {
-        [DllImport("user32.dll", EntryPoint = "GetWindowLong", CharSet = CharSet.Auto)]
+        [DllImport("user32.dll", EntryPoint = "GetWindowLong", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern IntPtr GetWindowLongPtr32(HandleRef hWnd, int nIndex);
 
-        [DllImport("user32.dll", EntryPoint = "GetWindowLongPtr", CharSet = CharSet.Auto)]
+        [DllImport("user32.dll", EntryPoint = "GetWindowLongPtr", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern IntPtr GetWindowLongPtr64(HandleRef hWnd, int nIndex);
 
-        [DllImport("user32.dll", EntryPoint = "SetWindowLong", CharSet = CharSet.Auto)]
+        [DllImport("user32.dll", EntryPoint = "SetWindowLong", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern int SetWindowLong32(HandleRef hWnd, int nIndex, int dwNewLong);
 
-        [DllImport("user32.dll", EntryPoint = "SetWindowLongPtr", CharSet = CharSet.Auto)]
+        [DllImport("user32.dll", EntryPoint = "SetWindowLongPtr", CharSet = CharSet.Auto, SetLastError = true)]
         private static extern IntPtr SetWindowLongPtr64(HandleRef hWnd, int nIndex, IntPtr dwNewLong);
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace WindowsPriderix.Helpers
                 }
             }
 
-            return value.ToInt32() != 0;
+            return value != IntPtr.Zero;
         }
 
         internal enum WindowLongFlags
