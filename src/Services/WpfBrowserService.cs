@@ -159,7 +159,9 @@ namespace WindowsPriderix.Services
                                     // Checks the flag again on timeout. The handler is attached
                                     // after the first check, so an initialization in between
                                     // raises no event.
-                                    if (!isBrowserInitializedEvent.WaitOne(TimeSpan.FromSeconds(10)) && !_browser.IsBrowserInitialized)
+                                    var isSignaled = isBrowserInitializedEvent.WaitOne(TimeSpan.FromSeconds(10));
+                                    _browser.PropertyChanged -= onBrowserPropertyChanged;
+                                    if (!isSignaled && !_browser.IsBrowserInitialized)
                                     {
                                         // Faults the task; Load's Wait rethrows this inside an
                                         // AggregateException.
