@@ -71,7 +71,7 @@ namespace WindowsPriderix.Services
                     this.UpdateCountChanged(browser, new UpdateCountChangedEventArgs(count));
                 }
 
-                return false;
+                return true;
             }
 
             return false;
