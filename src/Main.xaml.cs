@@ -43,7 +43,10 @@ namespace WindowsPriderix
             this.loggingService.LogInfo("Window size set to " + windowSize.ToString());
 
             // Set tool tray icon
-            this.TaskbarIcon.Icon = new System.Drawing.Icon(this.helper.GetApplicationIconStream(), new System.Drawing.Size(16, 16));
+            using (var iconStream = this.helper.GetApplicationIconStream())
+            {
+                this.TaskbarIcon.Icon = new System.Drawing.Icon(iconStream, new System.Drawing.Size(16, 16));
+            }
 
             // The browser replaces the Grid that holds the icon before it loads, so it is created now
             this.TaskbarIcon.ForceCreate(false);
@@ -250,7 +253,9 @@ namespace WindowsPriderix
 
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
         {
-            if (wParam == new IntPtr(0xF120) && this.helper.ApplicationShowing == false)
+            const int WM_SYSCOMMAND = 0x0112;
+
+            if (msg == WM_SYSCOMMAND && wParam == new IntPtr(0xF120) && this.helper.ApplicationShowing == false)
             {
                 this.helper.ShowWindow();
             }
