@@ -1,7 +1,6 @@
 namespace WindowsPriderix.Services
 {
     using System;
-    using System.Collections.Generic;
     using System.Linq;
     using System.Net;
     using CefSharp;
@@ -46,23 +45,23 @@ namespace WindowsPriderix.Services
         /// </summary>
         /// <param name="browser">The browser.</param>
         /// <param name="request">The request.</param>
-        /// <param name="naigationvType">Type of the naigationv.</param>
+        /// <param name="navigationType">Type of the navigation.</param>
         /// <param name="isRedirect">if set to <c>true</c> [is redirect].</param>
         /// <returns>
         /// return false to allow it to navigate to the page, otherwise true
         /// </returns>
-        public bool OnBeforeBrowse(IWebBrowser browser, IRequest request, NavigationType naigationvType, bool isRedirect)
+        public bool OnBeforeBrowse(IWebBrowser browser, IRequest request, NavigationType navigationType, bool isRedirect)
         {
             // Build headers string for message
             var httpHeaders = request.GetHeaders();
             var httpHeadersString = string.Join(
                 ", ", 
-                ((IDictionary<string, string>)httpHeaders).Select(v => v.Key + "=" + (IsSensitiveHeader(v.Key) ? "***" : v.Value))
+                httpHeaders.Select(v => v.Key + "=" + (IsSensitiveHeader(v.Key) ? "***" : v.Value))
                 .ToArray());
             this.loggingService.LogInfo("[{0}] {1}, IsRedirect={2}, Headers: {3}", request.Method, request.Url, isRedirect.ToString(), httpHeadersString);
 
             // Set update count
-            if (request.Url.StartsWith("js-frame:updateCount/", StringComparison.InvariantCultureIgnoreCase) == true)
+            if (request.Url.StartsWith("js-frame:updateCount/", StringComparison.InvariantCultureIgnoreCase))
             {
                 var count = int.Parse(request.Url.Replace("js-frame:updateCount/", string.Empty));
                 if (this.UpdateCountChanged != null)

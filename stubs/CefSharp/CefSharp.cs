@@ -30,7 +30,7 @@ namespace CefSharp
     /// <summary>Return true from OnBeforeBrowse to cancel the navigation.</summary>
     public interface IRequestHandler
     {
-        bool OnBeforeBrowse(IWebBrowser browser, IRequest request, NavigationType naigationvType, bool isRedirect);
+        bool OnBeforeBrowse(IWebBrowser browser, IRequest request, NavigationType navigationType, bool isRedirect);
 
         bool OnBeforeResourceLoad(IWebBrowser browser, IRequestResponse requestResponse);
 
