@@ -29,13 +29,13 @@ namespace WindowsPriderix.Helpers
 
 
         /// <summary>
-        /// Clears the maximize-box style bit 0x00010000 while keeping all other window style bits.
+        /// Clears the WS_MAXIMIZEBOX style bit while keeping all other window style bits.
         /// </summary>
         public void DisableWindowMaximizeButton()
         {
             var handleRef = new HandleRef(application, new WindowInteropHelper(application.MainWindow).Handle);
             var oldStyle = NativeMethods.GetWindowLongPtr(handleRef, NativeMethods.WindowLongFlags.GWL_STYLE);
-            var newStyle = new IntPtr(oldStyle.ToInt64() & ~0x00010000L);
+            var newStyle = new IntPtr(oldStyle.ToInt64() & ~(long)NativeMethods.WindowStyles.WS_MAXIMIZEBOX);
             NativeMethods.SetWindowLongPtr(handleRef, NativeMethods.WindowLongFlags.GWL_STYLE, newStyle);
         }
 
@@ -46,8 +46,7 @@ namespace WindowsPriderix.Helpers
         /// </summary>
         public HotKeySubscription SetWindowHotKey(HotKey hotKey, Action hotKeyPressed)
         {
-            var wih = new WindowInteropHelper(this.application.MainWindow);
-            var hWnd = wih.Handle;
+            var hWnd = new WindowInteropHelper(this.application.MainWindow).Handle;
             // The id comes from a shared Random, so two registrations could in principle get the
             // same id.
             var hotKeyId = randomNumberGenerator.Next();
@@ -82,8 +81,7 @@ namespace WindowsPriderix.Helpers
             };
             ComponentDispatcher.ThreadPreprocessMessage += messageProcessor;
             
-            var hotKeySubscription = new HotKeySubscription { HotKey = hotKey, Key = hotKeyId, MessageProcessor = messageProcessor };
-            return hotKeySubscription;
+            return new HotKeySubscription { HotKey = hotKey, Key = hotKeyId, MessageProcessor = messageProcessor };
         }
 
 
@@ -91,13 +89,12 @@ namespace WindowsPriderix.Helpers
         /// Reverses SetWindowHotKey: unregisters the id and detaches the same handler instance that
         /// was added.
         /// </summary>
-        public void RemoveWindowHotKey(HotKeySubscription showHidePriderixHotKeySubscription)
+        public void RemoveWindowHotKey(HotKeySubscription hotKeySubscription)
         {
-            var wih = new WindowInteropHelper(this.application.MainWindow);
-            var hWnd = wih.Handle;
-            NativeMethods.UnregisterHotKey(hWnd, showHidePriderixHotKeySubscription.Key);
-            ComponentDispatcher.ThreadPreprocessMessage -= showHidePriderixHotKeySubscription.MessageProcessor;
-            loggingService.LogInfo("Unregistered hot key {0} with combination {1} and key {2}", showHidePriderixHotKeySubscription.HotKey.Name, showHidePriderixHotKeySubscription.HotKey.ToString(), showHidePriderixHotKeySubscription.Key.ToString());
+            var hWnd = new WindowInteropHelper(this.application.MainWindow).Handle;
+            NativeMethods.UnregisterHotKey(hWnd, hotKeySubscription.Key);
+            ComponentDispatcher.ThreadPreprocessMessage -= hotKeySubscription.MessageProcessor;
+            loggingService.LogInfo("Unregistered hot key {0} with combination {1} and key {2}", hotKeySubscription.HotKey.Name, hotKeySubscription.HotKey.ToString(), hotKeySubscription.Key.ToString());
         }
 
         /// <summary>
@@ -106,11 +103,10 @@ namespace WindowsPriderix.Helpers
         /// </summary>
         public void HideWindow()
         {
-            loggingService.LogInfo("Hiding window with behavior=" + minimizeBehavior, new string[] { });
+            loggingService.LogInfo("Hiding window with behavior=" + minimizeBehavior);
 
             application.MainWindow.WindowState = WindowState.Minimized;
-            var wih = new WindowInteropHelper(this.application.MainWindow);
-            var hWnd = wih.Handle;
+            var hWnd = new WindowInteropHelper(this.application.MainWindow).Handle;
 
             if (minimizeBehavior == MinimizeBehavior.MinimizeToTaskbar)
             {
@@ -129,28 +125,25 @@ namespace WindowsPriderix.Helpers
         /// </summary>
         public void ShowWindow()
         {
-            loggingService.LogInfo("Showing window", new string[] { });
+            loggingService.LogInfo("Showing window");
 
             application.MainWindow.WindowState = WindowState.Normal;
             application.MainWindow.Visibility = Visibility.Visible;
-            var wih = new WindowInteropHelper(this.application.MainWindow);
-            var hWnd = wih.Handle;
+            var hWnd = new WindowInteropHelper(this.application.MainWindow).Handle;
             NativeMethods.ShowWindow(hWnd, NativeMethods.WindowShowStyle.Restore);
             application.MainWindow.UpdateLayout();
 
             // Activation can fail; this is only logged and the window stays visible.
             if (!application.MainWindow.Activate())
             {
-                loggingService.LogError("[App.ShowWindow] Unable to activate window", new string[] { });
+                loggingService.LogError("[App.ShowWindow] Unable to activate window");
             }
         }
 
         public Stream GetApplicationIconStream()
         {
             var uri = new Uri("/Priderix;component/priderix.ico", UriKind.Relative);
-            var stream = Application.GetResourceStream(uri).Stream;
-
-            return stream;
+            return Application.GetResourceStream(uri).Stream;
         }
 
         /// <summary>
