@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using WindowsPriderix.Helpers;
 
 public static class ApplicationRunningHelper
 {
@@ -33,9 +34,8 @@ public static class ApplicationRunningHelper
                 if (runningProcesses[i].Id != currentProcess.Id)
                 {
                     IntPtr hWnd = runningProcesses[i].MainWindowHandle;
-                    // Show command 9 restores a minimized window before it is brought to the
-                    // front.
-                    ShowWindowAsync(hWnd, 9);
+                    // Restores a minimized window before it is brought to the front.
+                    ShowWindowAsync(hWnd, (int)NativeMethods.WindowShowStyle.Restore);
                     SetForegroundWindow(hWnd);
                     // Only the first other instance found is activated.
                     break;
