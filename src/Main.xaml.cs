@@ -101,27 +101,27 @@ namespace WindowsPriderix
             var trayMenu = (ContextMenu)this.Resources["TrayMenu"];
             var showHidePriderixHotKey = this.configurationService.GetShowHidePriderixHotKey();
             var showHidePriderixHotKeySubscription = this.helper.SetWindowHotKey(showHidePriderixHotKey, () => this.ToggleWindowVisibility());
-            var ShowHideMenuItem = (MenuItem)trayMenu.Items[0];
-            ShowHideMenuItem.Header = "Show/Hide (" + showHidePriderixHotKey + ")";
+            var showHideMenuItem = (MenuItem)trayMenu.Items[0];
+            showHideMenuItem.Header = "Show/Hide (" + showHidePriderixHotKey + ")";
             this.configurationService.ShowHidePriderixHotKeyChanged += (_1, _2) =>
             {
                 this.helper.RemoveWindowHotKey(showHidePriderixHotKeySubscription);
                 var hotKey = this.configurationService.GetShowHidePriderixHotKey();
                 showHidePriderixHotKeySubscription = this.helper.SetWindowHotKey(hotKey, () => this.ToggleWindowVisibility());
-                ShowHideMenuItem.Header = "Show/Hide (" + hotKey + ")";
+                showHideMenuItem.Header = "Show/Hide (" + hotKey + ")";
             };
 
             // Populate quick hot-keys
             var quickAddTaskHotKey = this.configurationService.GetQuickAddTaskHotKey();
             var quickAddTaskHotKeySubscription = this.helper.SetWindowHotKey(quickAddTaskHotKey, () => this.QuickAddTask());
-            var QuickAddTaskMenuItem = (MenuItem)trayMenu.Items[1];
-            QuickAddTaskMenuItem.Header = "Quick Add Task (" + quickAddTaskHotKey + ")";
+            var quickAddTaskMenuItem = (MenuItem)trayMenu.Items[1];
+            quickAddTaskMenuItem.Header = "Quick Add Task (" + quickAddTaskHotKey + ")";
             this.configurationService.QuickAddTaskHotKeyChanged += (_1, _2) =>
             {
                 this.helper.RemoveWindowHotKey(quickAddTaskHotKeySubscription);
                 var hotKey = this.configurationService.GetQuickAddTaskHotKey();
                 quickAddTaskHotKeySubscription = this.helper.SetWindowHotKey(hotKey, () => this.QuickAddTask());
-                QuickAddTaskMenuItem.Header = "Quick Add Task (" + hotKey + ")";
+                quickAddTaskMenuItem.Header = "Quick Add Task (" + hotKey + ")";
             };
 
             // Set minimize behavior
@@ -130,8 +130,7 @@ namespace WindowsPriderix
 
             this.configurationService.MinimizeBehaviorChanged += (_1, _2) =>
             {
-                var barMinimizeBehavior = this.configurationService.GetMinimizeBehavior();
-                this.helper.SetWindowMinimizeBehavior(barMinimizeBehavior);
+                this.helper.SetWindowMinimizeBehavior(this.configurationService.GetMinimizeBehavior());
             };
 
             // Handle global hot-key events
