@@ -24,21 +24,16 @@ namespace WindowsPriderix
 			this.configuration = configuration;
             this.loggingService = loggingService;
 			this.InitializeComponent();
-		    var showHideHotKey = configuration.GetShowHidePriderixHotKey().ToString();
-			ShowHideTextBox.Text = showHideHotKey;
-
-            var quickAddHotKey = configuration.GetQuickAddTaskHotKey().ToString();
-            QuickAddTaskTextBox.Text = quickAddHotKey;
-
-            var minimizeBehavior = configuration.GetMinimizeBehavior();
-		    MinimizeBehaviorComboBox.SelectedIndex = (int) minimizeBehavior;
+			ShowHideTextBox.Text = configuration.GetShowHidePriderixHotKey().ToString();
+			QuickAddTaskTextBox.Text = configuration.GetQuickAddTaskHotKey().ToString();
+			MinimizeBehaviorComboBox.SelectedIndex = (int) configuration.GetMinimizeBehavior();
 		}
 
       /// <summary>
       /// Shared key handler for both hot key boxes. The hot key is saved only when a non-modifier
       /// key is released while at least one modifier is still held.
       /// </summary>
-      private void TextBox_PreviewKeyUp(TextBox previewTextBox, KeyEventArgs e, Func<ModifierKeys, Key, HotKey> SetHotKey)
+      private void TextBox_PreviewKeyUp(TextBox previewTextBox, KeyEventArgs e, Func<ModifierKeys, Key, HotKey> setHotKey)
       {
          // Marked handled so the read-only box never processes the keystroke itself.
          e.Handled = true;
@@ -63,7 +58,7 @@ namespace WindowsPriderix
 
          // The callback both builds and persists the hot key; the text box then shows its
          // formatted form, e.g. "Ctrl+Alt+T".
-         var keyCombination = SetHotKey(Keyboard.Modifiers, key);
+         var keyCombination = setHotKey(Keyboard.Modifiers, key);
          previewTextBox.Text = keyCombination.ToString();
           loggingService.LogInfo("Saved hot key {0} configuration with combination {1}", keyCombination.Name, keyCombination.ToString());
       }
