@@ -103,12 +103,9 @@ namespace WindowsPriderix
             if (disposing)
             {
                 // The browser service is disposed only if it implements IDisposable.
-                if (browserService != null)
+                if (browserService is IDisposable disposableBrowserService)
                 {
-                    if (browserService is IDisposable)
-                    {
-                        ((IDisposable)browserService).Dispose();
-                    }
+                    disposableBrowserService.Dispose();
                 }
             }
 

@@ -97,14 +97,12 @@ namespace WindowsPriderix.Services
         /// <returns>The error Uri.</returns>
         public Uri GetErrorPageUri()
         {
-            var uri = new UriBuilder
+            return new UriBuilder
                           {
                               Scheme = Uri.UriSchemeFile,
                               Host = string.Empty,
                               Path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Error.html")
                           }.Uri;
-
-            return uri;
         }
 
         /// <summary>
@@ -197,11 +195,9 @@ namespace WindowsPriderix.Services
         /// <returns>The minimize behavior.</returns>
         public Contracts.MinimizeBehavior GetMinimizeBehavior()
         {
-            var behavior = (Contracts.MinimizeBehavior)Enum.ToObject(
+            return (Contracts.MinimizeBehavior)Enum.ToObject(
                                                                typeof(Contracts.MinimizeBehavior), 
                                                                Settings.Default.MinimizeBehavior);
-
-            return behavior;
         }
 
         /// <summary>

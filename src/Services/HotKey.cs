@@ -48,8 +48,7 @@ namespace WindowsPriderix.Services
         private static string EnumsToString(params Enum[] enumValues)
         {
             var strings = enumValues.Select(v => EnumToString(v)).ToArray();
-            var result = string.Join("+", strings);
-            return result;
+            return string.Join("+", strings);
         }
 
         /// <summary>
@@ -88,8 +87,7 @@ namespace WindowsPriderix.Services
                 })
                 .ToArray();
 
-            var result = string.Join("+", strings);
-            return result;
+            return string.Join("+", strings);
         }
 
         /// <summary>
@@ -128,8 +126,7 @@ namespace WindowsPriderix.Services
             // Keys is filled from the virtual-key code, so its values must match Win32 virtual-key
             // codes.
             var virtualKeyFromKey = System.Windows.Input.KeyInterop.VirtualKeyFromKey(key);
-            var keys = (Keys)Enum.ToObject(typeof(Keys), virtualKeyFromKey);
-            return keys;
+            return (Keys)Enum.ToObject(typeof(Keys), virtualKeyFromKey);
         }
     }
 }

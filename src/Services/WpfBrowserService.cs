@@ -50,8 +50,7 @@ namespace WindowsPriderix.Services
             // if it is missing.
             settings.CachePath = System.IO.Path.Combine(applicationDataFolderPath, @"PriderixCache\");
 
-            bool cacheDirectoryExists = System.IO.Directory.Exists(settings.CachePath);
-            if (!cacheDirectoryExists)
+            if (!System.IO.Directory.Exists(settings.CachePath))
             {
                 System.IO.Directory.CreateDirectory(settings.CachePath);
             }
@@ -117,7 +116,7 @@ namespace WindowsPriderix.Services
         private void ExecuteOnUIThread(Action action)
         {
             // BeginInvoke queues the action and returns without waiting for it to run.
-            _host.Dispatcher.BeginInvoke(new Action(() => action.Invoke()));
+            _host.Dispatcher.BeginInvoke(action);
         }
 
         /// <summary>
